@@ -102,6 +102,8 @@ public class bounceBack : MonoBehaviour {
     void outofbound()
     {
         throwball.isBallMoving = false;
+        // A ball lost while moving still hides the throw zone; it comes back as when a ball stops.
+        tb.SetActive(true);
         // When the jack is lost it has to be thrown again. A bowl lost before the jack is thrown
         // sets the flag so the next ball comes out as a bowl.
         if (throwball.isJackThrown)
