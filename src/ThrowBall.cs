@@ -291,6 +291,8 @@ public class ThrowBall : MonoBehaviour
         {
             if(ballSpawned) { 
             Destroy(ball);
+            // A held jack's spawn added a ball that only its release would have taken back.
+            gameManager._instance.playerBalls--;
             }
 
 

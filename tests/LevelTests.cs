@@ -29,11 +29,16 @@ public class LevelTests : Play
     public void ShotClockThrowsForThePlayerAtZero()
     {
         Load("lvl0");
+        // The player presses for the jack and holds it too long.
+        Zone.isOverThrowZone();
+        Input.SetMouse(new Vector3(Screen.width / 2f, 100, 0), true);
+        Zone.spawnBall();
         Host.Frame(490);
-        Assert.Null(Ball("jack"));
+        Assert.True(Ball("jack").GetComponent<Rigidbody>().isKinematic);
         Host.Frame(20);
-        Assert.Equal("Jack", Ball("jack").name);
+        Assert.False(Ball("jack").GetComponent<Rigidbody>().IsSleeping());
         Assert.True(Zone.isJackThrown);
+        Assert.Equal(3, Gm.playerBalls);
     }
 
     [Fact]
