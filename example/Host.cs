@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public static class Host
 {
     public const float ballDrag = 0.35f;
-    static readonly string[] ballTags = { "jack", "balls", "cpuBall" };
+    public static readonly string[] ballTags = { "jack", "balls", "cpuBall" };
 
     /// <summary>
     /// Run after each frame; the start prints what happened there.

@@ -28,7 +28,7 @@ Host.onFrame = () =>
         shown = text.text;
         if (shown != "") Console.WriteLine("  [" + shown + "]");
     }
-    foreach (GameObject ball in new[] { "jack", "balls", "cpuBall" }.SelectMany(GameObject.FindGameObjectsWithTag))
+    foreach (GameObject ball in Host.ballTags.SelectMany(GameObject.FindGameObjectsWithTag))
     {
         bool now = !ball.GetComponent<Rigidbody>().IsSleeping();
         moving.TryGetValue(ball, out bool before);

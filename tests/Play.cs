@@ -44,7 +44,7 @@ public abstract class Play
     // Frames until every ball lies still, then two more for the stops to be reported.
     protected static void Settle()
     {
-        for (int i = 0; i < 5000 && new[] { "jack", "balls", "cpuBall" }.SelectMany(GameObject.FindGameObjectsWithTag).Any(b => !b.GetComponent<Rigidbody>().IsSleeping()); i++)
+        for (int i = 0; i < 5000 && Host.ballTags.SelectMany(GameObject.FindGameObjectsWithTag).Any(b => !b.GetComponent<Rigidbody>().IsSleeping()); i++)
             Host.Frame();
         Host.Frame(2);
     }
