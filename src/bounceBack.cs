@@ -40,11 +40,13 @@ public class bounceBack : MonoBehaviour {
             velocity = GetComponent<Rigidbody>().velocity;
 
 
-        // Reset every physics step and then set again only while this ball moves, so ThrowBall's
-        // flags follow the most recent ball to update.
-        throwball.isBallMoving = false;
-       
-		  throwball.ballIsThrown = false;
+        // Reset every physics step by a ball still in play and then set again only while it moves;
+        // a ball that has stopped leaves ThrowBall's flags to the ball that is moving.
+        if (imMoving)
+        {
+            throwball.isBallMoving = false;
+            throwball.ballIsThrown = false;
+        }
 		  
             // Runs only after the ball has left its spawn point, so a ball that was just created
             // does not count as stopped.
@@ -75,14 +77,12 @@ public class bounceBack : MonoBehaviour {
                     {
                         gameManager._instance.whosTurnShown = false;
                         gameManager._instance.changingTurns();
-                        changingTurnHasFired = false;
                     }
 
                     else if (!imMoving && changingTurnHasFired && gameManager._instance.playerBalls != 0 && gameManager._instance.playersTurn != playersTurn)
                     {
                         gameManager._instance.whosTurnShown = false;
                         gameManager._instance.changingTurns();
-                        changingTurnHasFired = false;
                     }
                 }
 
@@ -102,6 +102,8 @@ public class bounceBack : MonoBehaviour {
     void outofbound()
     {
         throwball.isBallMoving = false;
+        // The lost ball is out of play, and the balls that lie still no longer clear this flag.
+        throwball.ballIsThrown = false;
         // A ball lost while moving still hides the throw zone; it comes back as when a ball stops.
         tb.SetActive(true);
         // When the jack is lost it has to be thrown again. A bowl lost before the jack is thrown
@@ -193,6 +195,8 @@ public class bounceBack : MonoBehaviour {
             {
                 Destroy(ballRollAudioSource);
                 AudioSource ainsound2 = gameObject.AddComponent<AudioSource>();
+                // Removed once the hit has played, as the throw sounds are.
+                Destroy(ainsound2, 5);
 
 
                 if (GetComponent<Rigidbody>().velocity.magnitude > 2f)
@@ -206,9 +210,6 @@ public class bounceBack : MonoBehaviour {
                     {
                         ainsound2.volume = 0.5f;
                         ainsound2.PlayOneShot(_soundFX._instance.ball_lowhit);
-                        // Setting volume after PlayOneShot also changes the clip that is already
-                        // playing, so the 0.5 level does not hold.
-                        ainsound2.volume = 1f;
                     }
                    
                 }
@@ -221,6 +222,8 @@ public class bounceBack : MonoBehaviour {
             {                
                 Destroy(ballRollAudioSource);
                 AudioSource ainsound2 = gameObject.AddComponent<AudioSource>();
+                // Removed once the hit has played, as the throw sounds are.
+                Destroy(ainsound2, 5);
 
                 if (GetComponent<Rigidbody>().velocity.magnitude > 2f)
                 {
@@ -230,7 +233,6 @@ public class bounceBack : MonoBehaviour {
                 {
                     ainsound2.volume = 0.5f;
                     ainsound2.PlayOneShot(_soundFX._instance.ball_hit_wood);
-                    ainsound2.volume = 1f;
                 }
             }
 

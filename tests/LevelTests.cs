@@ -191,6 +191,18 @@ public class LevelTests : Play
     }
 
     [Fact]
+    public void ComputerPlaysOnAfterLosingARollingBowl()
+    {
+        JackAndBowl();
+        Host.Frame(165);
+        Ball("cpuBall").transform.position = new Vector3(0, 0, -20);
+        Host.Frame(3);
+        Assert.Null(Ball("cpuBall"));
+        Host.Frame(300);
+        Assert.Equal(1, Gm.cpuBalls);
+    }
+
+    [Fact]
     public void BallStoppingOffTheFloorIsOutOfBound()
     {
         Load("lvl0");
