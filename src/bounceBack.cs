@@ -102,7 +102,7 @@ public class bounceBack : MonoBehaviour {
     void outofbound()
     {
         throwball.isBallMoving = false;
-        // The lost ball is out of play, and the balls that lie still no longer clear this flag.
+        // Balls lying still leave this flag alone, so a ball lost while rolling clears it itself.
         throwball.ballIsThrown = false;
         // A ball lost while moving still hides the throw zone; it comes back as when a ball stops.
         tb.SetActive(true);
