@@ -460,16 +460,16 @@ public class ThrowBall : MonoBehaviour
     /// Plays a random throw clip for the given character through a temporary AudioSource, which is
     /// removed after 5 seconds.
     /// </summary>
-    public void oldManThrow(int charactedId)
+    public void oldManThrow(int characterId)
     {
-        int max = characterData._instance.characters[charactedId].audioFXThrow.Length;
+        int max = characterData._instance.characters[characterId].audioFXThrow.Length;
 
         if (!muteController.sfxMuteActive)
         {
 
             AudioSource ainsound2 = GameObject.Find("EventSystem").AddComponent<AudioSource>();
 
-            ainsound2.PlayOneShot(characterData._instance.characters[charactedId].audioFXThrow[UnityEngine.Random.Range(0, max)].throwz);
+            ainsound2.PlayOneShot(characterData._instance.characters[characterId].audioFXThrow[UnityEngine.Random.Range(0, max)].throwz);
             Destroy(ainsound2, 5);
         }
     }
