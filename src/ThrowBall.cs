@@ -467,10 +467,10 @@ public class ThrowBall : MonoBehaviour
         if (!muteController.sfxMuteActive)
         {
 
-            AudioSource ainsound2 = GameObject.Find("EventSystem").AddComponent<AudioSource>();
+            AudioSource throwSound = GameObject.Find("EventSystem").AddComponent<AudioSource>();
 
-            ainsound2.PlayOneShot(characterData._instance.characters[characterId].audioFXThrow[UnityEngine.Random.Range(0, max)].throwz);
-            Destroy(ainsound2, 5);
+            throwSound.PlayOneShot(characterData._instance.characters[characterId].audioFXThrow[UnityEngine.Random.Range(0, max)].throwz);
+            Destroy(throwSound, 5);
         }
     }
 

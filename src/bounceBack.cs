@@ -194,22 +194,22 @@ public class bounceBack : MonoBehaviour {
             if (!muteController.sfxMuteActive)
             {
                 Destroy(ballRollAudioSource);
-                AudioSource ainsound2 = gameObject.AddComponent<AudioSource>();
+                AudioSource hitSound = gameObject.AddComponent<AudioSource>();
                 // Removed once the hit has played, as the throw sounds are.
-                Destroy(ainsound2, 5);
+                Destroy(hitSound, 5);
 
 
                 if (GetComponent<Rigidbody>().velocity.magnitude > 2f)
                 {
-                    ainsound2.PlayOneShot(_soundFX._instance.ball_hardhit);
+                    hitSound.PlayOneShot(_soundFX._instance.ball_hardhit);
                 }
 
                 if (GetComponent<Rigidbody>().velocity.magnitude < 2f)
                 {
                     if(GetComponent<Rigidbody>().velocity.magnitude >0.05)
                     {
-                        ainsound2.volume = 0.5f;
-                        ainsound2.PlayOneShot(_soundFX._instance.ball_lowhit);
+                        hitSound.volume = 0.5f;
+                        hitSound.PlayOneShot(_soundFX._instance.ball_lowhit);
                     }
                    
                 }
@@ -221,18 +221,18 @@ public class bounceBack : MonoBehaviour {
             if (!muteController.sfxMuteActive)
             {                
                 Destroy(ballRollAudioSource);
-                AudioSource ainsound2 = gameObject.AddComponent<AudioSource>();
+                AudioSource hitSound = gameObject.AddComponent<AudioSource>();
                 // Removed once the hit has played, as the throw sounds are.
-                Destroy(ainsound2, 5);
+                Destroy(hitSound, 5);
 
                 if (GetComponent<Rigidbody>().velocity.magnitude > 2f)
                 {
-                    ainsound2.PlayOneShot(_soundFX._instance.ball_hit_wood);
+                    hitSound.PlayOneShot(_soundFX._instance.ball_hit_wood);
                 }
                 else
                 {
-                    ainsound2.volume = 0.5f;
-                    ainsound2.PlayOneShot(_soundFX._instance.ball_hit_wood);
+                    hitSound.volume = 0.5f;
+                    hitSound.PlayOneShot(_soundFX._instance.ball_hit_wood);
                 }
             }
 
